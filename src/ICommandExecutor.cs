@@ -1,0 +1,10 @@
+namespace CaldaRen
+{
+    /// <summary>
+    /// Runs one command call together with its attached hooks.
+    /// </summary>
+    public interface ICommandExecutor
+    {
+        void Execute();
+    }
+}

@@ -96,7 +96,7 @@ namespace CaldaRen
         /// </summary>
         /// <param name="logInfo">文件内容</param>
         /// <param name="logType">日志类型</param>
-        public static void Log2File(DateTime logTime, string logInfo, string logType, string logFileName)
+        public static void Log2File(DateTime logTime, string logInfo, string logType, string logFileName = "")
         {
             // Messages mentioning ThreadAbortException are dropped entirely: no file write, no
             // display callback, no crash callback.

@@ -29,6 +29,29 @@ namespace CaldaRen
     }
 
     /// <summary>
+    /// 两点之间的关系
+    /// </summary>
+    enum HorizontalOrVertical
+    {
+        /// <summary>
+        /// 横向（Y相同）
+        /// </summary>
+        Horizontal,
+        /// <summary>
+        /// 纵向（X相同）
+        /// </summary>
+        Vertical,
+        /// <summary>
+        /// 重合
+        /// </summary>
+        TheSame,
+        /// <summary>
+        /// 交错
+        /// </summary>
+        Stagger
+    }
+
+    /// <summary>
     /// 数学型命令
     /// </summary>
     public enum ProdType

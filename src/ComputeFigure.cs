@@ -371,7 +371,7 @@ namespace CaldaRen
                 else if (st.x == center.x && st.y > center.y)
                 {
                     x = st.x;
-                    y = st.y + (float)len * scale;
+                    y = center.y + (float)len * scale;
                     poinst.Add(new MVector3(x, y, 0));
                 }
                 else if (st.x < center.x && st.y > center.y)//第二项限
@@ -384,7 +384,7 @@ namespace CaldaRen
                 }
                 else if (st.x < center.x && st.y == center.y)
                 {
-                    x = st.x - (float)len * scale;
+                    x = center.x - (float)len * scale;
                     y = st.y;
                     poinst.Add(new MVector3(x, y, 0));
                 }
@@ -399,7 +399,7 @@ namespace CaldaRen
                 else if (st.x == center.x && st.y < center.y)
                 {
                     x = st.x;
-                    y = st.y - (float)len * scale;
+                    y = center.y - (float)len * scale;
                     poinst.Add(new MVector3(x, y, 0));
                 }
                 else if (st.x > center.x && st.y < center.y)//第四项限
@@ -412,7 +412,7 @@ namespace CaldaRen
                 }
                 else if (st.x > center.x && st.y == center.y)
                 {
-                    x = st.x + (float)len * scale;
+                    x = center.x + (float)len * scale;
                     y = st.y;
                     poinst.Add(new MVector3(x, y, 0));
                 }

@@ -360,7 +360,7 @@ namespace CaldaRen
             for (var i = 0; i < count - 2; i++)
             {
                 //根据上一步计算出来的HorizontalOrVertical 得出新点的同一坐标				
-                Point newP = pointList.Find(p => (p.X == newPointList.Last().X || p.Y == newPointList.Last().Y) && GetTwoPoint_HorizontalOrVertical(p, newPointList.Last()) != H_VOrientation);
+                Point newP = pointList.Where(p => (p.X == newPointList.Last().X || p.Y == newPointList.Last().Y) && GetTwoPoint_HorizontalOrVertical(p, newPointList.Last()) != H_VOrientation).OrderBy(p => GetDistance(p, newPointList.Last())).FirstOrDefault();
                 H_VOrientation = GetTwoPoint_HorizontalOrVertical(newP, newPointList.Last());
                 newPointList.Add(newP);
                 pointList.Remove(newP);

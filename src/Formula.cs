@@ -467,11 +467,11 @@ namespace CaldaRen
                 //增加值为空判断
                 if (!string.IsNullOrEmpty(value))
                 {
-                    returnAll = returnAll.Replace(newKey + GetValue(key, all) + "}", newKey + value + "}");
+                    returnAll = returnAll.Replace(newKey + GetValue(key.Trim(), all) + "}", newKey + value + "}");
                 }
                 else
                 {
-                    returnAll = returnAll.Replace(newKey + GetValue(key, all) + "}", "");
+                    returnAll = returnAll.Replace(newKey + GetValue(key.Trim(), all) + "}", "");
                 }
             }
             return returnAll;
@@ -774,7 +774,7 @@ namespace CaldaRen
                     }
                     else if (varFormulas.ContainsKey(tRR) && !string.IsNullOrEmpty(varFormulas[tRR]))
                     {
-                        formula = formula.Replace(tRR, varFormulas[tRR]);
+                        formula = formula.Replace(tRR, GetFormulaValue(varFormulas[tRR], varValues, varFormulas));
                     }
                     else
                     {

@@ -2069,8 +2069,8 @@ namespace CaldaRen
         {
             get
             {
-                isSaveSrv = ConvertData.ConvertToBool(ReadValue("ExportInfo", "ProcessCheck", ""));
-                return isSaveSrv;
+                processCheck = ConvertData.ConvertToBool(ReadValue("ExportInfo", "ProcessCheck", ""));
+                return processCheck;
             }
         }
         /// <summary>

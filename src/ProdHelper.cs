@@ -374,8 +374,10 @@ namespace CaldaRen
                 case ',':
                 case '-':
                 case '/':
+                case ':':
                 case ';':
                 case '<':
+                case '?':
                 case '=':
                 case '>':
                 case '[':
@@ -1645,9 +1647,15 @@ namespace CaldaRen
                                 return null;
                             }
 
+                            if ((on == "/" || on == "%") && result == 0)
+                            {
+                                msg = string.Format("除数不能为0", result);
+                                return null;
+                            }
+
                             if (!string.IsNullOrEmpty(on))
                             {
-                                nVal = SingleCalculator(nVal, on, result);
+                                nVal = SingleCalculator(nVal, on, result, !(nVal.ToString().Contains('.') || num1.Contains('.')));
                                 if (!string.IsNullOrEmpty(ov))
                                 {
                                     cVal = SingleCalculator(cVal, ov, nVal);
@@ -2092,14 +2100,14 @@ namespace CaldaRen
                     double dvalue3;
                     isnum = IsValue(values[2].ToString(), out dvalue3);
                     // The start+length bound is checked before the numeric test of either
-                    // argument. Start is zero-based as passed to Substring.
-                    if (str.Length < dvalue2+ dvalue3) {
+                    // argument. Start counts from 1, as in the catalogue: mid('hello', 2, 3) = 'ell'.
+                    if (str.Length < dvalue2 - 1 + dvalue3) {
                         msg = "截取长度超出字符串长";
                         return null;
                     }
                     if ( isdv2 && isnum)
                     {
-                        return Mid(str,(int) dvalue2,(int) dvalue3);
+                        return Mid(str,(int) dvalue2 - 1,(int) dvalue3);
                     }
                     else
                     {
@@ -2366,7 +2374,7 @@ namespace CaldaRen
                                     {
                                         bool iswhile = keys.Any(p => str2.Contains(p));
                                         int time = 0;
-                                        while (iscontain && iswhile && time < 5)
+                                        while (!iscontain && iswhile && time < 5)
                                         {
                                             foreach (var str in keys)
                                             {

@@ -208,7 +208,7 @@ namespace CaldaRen
                 {
                     try
                     {
-                        regKey.DeleteValue(subKey);
+                        registryKey.DeleteSubKey(subKey);
                         result = true;
                     }
                     catch

@@ -92,7 +92,7 @@ namespace CaldaRen
             }
             catch (Exception ex) 
             {
-                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", "");
+                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", logPath);
             }           
             return obj;
         }  
@@ -114,7 +114,7 @@ namespace CaldaRen
             }
             catch (Exception ex) 
             {
-                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", ""); 
+                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", logPath);
             }
           
         }

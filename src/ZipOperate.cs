@@ -92,7 +92,7 @@ namespace CaldaRen
                 {
                     // All errors, including a missing zipDir, are logged and reported only as
                     // false.
-                    Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", "");
+                    Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", LogPath);
                     return false;
                 }
             }
@@ -148,7 +148,7 @@ namespace CaldaRen
                 }
                 catch (Exception ex)
                 {
-                    Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", "");
+                    Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", LogPath);
                     return false;
                 }
             }
@@ -186,7 +186,7 @@ namespace CaldaRen
             }
             catch (Exception ex)
             {
-                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", "");
+                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", LogPath);
                 // Errors here are logged and then thrown again, unlike the bool-returning methods;
                 // throw ex resets the stack trace to this line.
                 throw ex;
@@ -290,7 +290,7 @@ namespace CaldaRen
                 }
                 catch (Exception ex)
                 {
-                    Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", "");
+                    Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", LogPath);
                     return false;
                 }
             }
@@ -327,7 +327,7 @@ namespace CaldaRen
             }
             catch (Exception ex)
             {
-                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", "");
+                Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", LogPath);
                 throw ex;
             }
         }

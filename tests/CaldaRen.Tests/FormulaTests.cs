@@ -101,5 +101,20 @@ namespace CaldaRen.Tests
             Assert.Equal("described", ComputeString.GetDescription(Sample.WithDescription));
             Assert.Equal("Plain", ComputeString.GetDescription(Sample.Plain));
         }
+
+        [Fact]
+        public void ConvertData_ConvertsOrGivesTheDefault()
+        {
+            Assert.True(ConvertData.ConvertTo<string, bool>("True", false));
+            Assert.True(ConvertData.ConvertTo<string, bool>("1>0", true));
+            Assert.Equal(12.5, ConvertData.ConvertTo<string, double>("12.5", 0));
+            Assert.Equal(new DateTime(2012, 8, 22, 7, 0, 35, DateTimeKind.Utc), ConvertData.ConvertToDateTime("Wed, 22 Aug 2012 07:00:35 GMT", DateTime.Now).ToUniversalTime());
+            Assert.Equal(DateTime.MinValue, ConvertData.ConvertToDateTime("not a date"));
+            Assert.Equal(new DateTime(2000, 1, 1), ConvertData.ConvertToDateTime("", new DateTime(2000, 1, 1)));
+            Assert.False(ConvertData.ConvertToBool("false"));
+            Assert.Null(ConvertData.ConvertToBool(""));
+            Assert.Equal(42, ConvertData.ConvertToInt(" 42 "));
+            Assert.Equal(0, ConvertData.ConvertToInt("4.2"));
+        }
     }
 }

@@ -56,7 +56,9 @@ namespace CaldaRen
 
             if (img.Height != resizeValue || img.Width != resizeValue)
             {
+                System.Drawing.Image orgImg = img;
                 img = KiResizeImage(img, resizeValue, resizeValue);
+                orgImg.Dispose();
             }
 
             Graphics g = Graphics.FromImage(imgBack);
@@ -64,6 +66,8 @@ namespace CaldaRen
 
             //计算上距离：（总宽度-图片宽度）/2==上边距和左边距
             g.DrawImage(img, imgBack.Width / 2 - img.Width / 2, imgBack.Width / 2 - img.Width / 2, img.Width, img.Height);
+            g.Dispose();
+            img.Dispose();
             GC.Collect();
             return imgBack;
         }

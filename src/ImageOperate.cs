@@ -37,6 +37,7 @@ namespace CaldaRen
 
             //返回指定区域的Bitmap
             Bitmap cutImage = objBitmap.Clone(cutRect, objBitmap.PixelFormat);
+            objBitmap.Dispose();
             //生成新的画布指定大小
 
             System.Drawing.Bitmap newImage = new System.Drawing.Bitmap(outWidth, outHeight);
@@ -57,10 +58,12 @@ namespace CaldaRen
 
             //释放Graphics资源
             canvas.Dispose();
+            cutImage.Dispose();
 
             //将新的裁剪好的图片保存到原始文件,图片类型jpeg
 
             newImage.Save(fileName, GetEncoderInfo("image/jpeg"), GetEncoderParameters());
+            newImage.Dispose();
 
             return fileName;
         }

@@ -43,6 +43,7 @@ namespace CaldaRen
                 // Timeout is in milliseconds: a reply slower than 120 ms counts as failure.
                 int intTimeout = 120;
                 System.Net.NetworkInformation.PingReply objPinReply = objPingSender.Send(strIpOrDName, intTimeout, buffer, objPinOptions);
+                objPingSender.Dispose();
                 string strInfo = objPinReply.Status.ToString();
                 // Only IPStatus.Success, compared by its enum name, gives true.
                 if (strInfo == "Success")

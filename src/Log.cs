@@ -45,8 +45,8 @@ namespace CaldaRen
         /// <param name="logInfo">日志说明</param>
         public static void WriteLog(LogLevel logLevel, string logInfo)
         {
-            // logInfo still passes through string.Format, so literal braces in it must be doubled.
-            WriteLog(logLevel, logInfo, new string[] { "" });
+            // logInfo passes through string.Format, so its literal braces are doubled here.
+            WriteLog(logLevel, logInfo.Replace("{", "{{").Replace("}", "}}"), new string[] { "" });
         }
 
         /// <summary>

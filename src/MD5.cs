@@ -13,7 +13,7 @@ namespace CaldaRen
         {
             try
             {
-                FileStream file = new FileStream(filename, System.IO.FileMode.Open);
+                FileStream file = new FileStream(filename, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
                 byte[] retVal = md5.ComputeHash(file);
                 file.Close();

@@ -29,7 +29,7 @@ namespace CaldaRen
             {
                 return false;
             }
-
+            regKey.Close();
             return true;
         }
 
@@ -89,8 +89,8 @@ namespace CaldaRen
                 //可以用CreateSubKey方法创建子项，然后设置值
 
                 RegistryKey regKey = registryKey.CreateSubKey(subKey);
+                regKey.Close();
             }
-            registryKey.Close();
         }
 
         /// <summary>
@@ -254,7 +254,6 @@ namespace CaldaRen
             RegistryKey result = null;
             // Null when the path does not exist under the starting key.
             result = registryKey.OpenSubKey(subKey, writable);
-            registryKey.Close();//释放资源
             return result;
         }
     }

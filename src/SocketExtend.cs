@@ -85,7 +85,7 @@ namespace CaldaRen
         {
             try
             {
-                StringBuilder strReceive = new StringBuilder();
+                List<byte> bytesReceive = new List<byte>();
                 while (true)
                 {
                     // Stops as soon as no bytes are buffered, so a message still in transit can
@@ -94,18 +94,17 @@ namespace CaldaRen
                     if (count > 0)
                     {
                         byte[] buffs = new byte[1024];
-                        socket.Receive(buffs);
-                        // Null characters are removed because the whole 1024-byte buffer is
-                        // decoded, including its unused tail.
-                        string recStr = Encoding.UTF8.GetString(buffs).Replace("\0", "");
-                        strReceive.Append(recStr);
+                        int received = socket.Receive(buffs);
+                        // Only the bytes received are kept; all of them are decoded together at the
+                        // end, so a character split between two reads stays whole.
+                        bytesReceive.AddRange(buffs.Take(received));
                     }
                     else
                     {
                         break;
                     }
                 }
-                return strReceive.ToString();
+                return Encoding.UTF8.GetString(bytesReceive.ToArray());
             }
             catch (Exception)
             {

@@ -15,8 +15,14 @@ namespace CaldaRen
         {
             // Each call opens a new connection, so the receiver sees one connection per send.
             Socket ClientSocket = CreateClientSocket();
-            ClientSocket.SendMessage(message);
-            ClientSocket.Close();
+            try
+            {
+                ClientSocket.SendMessage(message);
+            }
+            finally
+            {
+                ClientSocket.Close();
+            }
         }
 
         /// <summary>
@@ -27,8 +33,14 @@ namespace CaldaRen
         {
             Socket ClientSocket = CreateClientSocket();
             // A null list still connects and closes without sending anything.
-            messageList?.ForEach(msg => ClientSocket.SendMessage(msg));
-            ClientSocket.Close();
+            try
+            {
+                messageList?.ForEach(msg => ClientSocket.SendMessage(msg));
+            }
+            finally
+            {
+                ClientSocket.Close();
+            }
         }
 
         /// <summary>

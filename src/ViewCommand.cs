@@ -358,7 +358,7 @@ namespace CaldaRen
         /// <returns></returns>
         public override bool CommandCanExecute(object parameter)
         {
-            if (parameter == null && typeof(T).IsValueType)
+            if (parameter == null)
             {
                 return (this.canExecuteMethod == null);
             }

@@ -75,6 +75,7 @@ namespace CaldaRen.Tests
             ICommand two = new ViewCommand<string, int>((s, n) => sum += s.Length * n, (s, n) => n > 0);
             Assert.True(two.CanExecute(new object[] { "ab", 3 }));
             Assert.False(two.CanExecute(new object[] { "ab", 0 }));
+            Assert.False(new ViewCommand<string, string>((a, b) => { }, (a, b) => true).CommandCanExecute(null));
             two.Execute(new object[] { "ab", 3 });
             Assert.Equal(6, sum);
 

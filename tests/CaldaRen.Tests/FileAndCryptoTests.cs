@@ -87,6 +87,11 @@ namespace CaldaRen.Tests
             string file = Path.Combine(dir, "abc.txt");
             File.WriteAllText(file, "abc");
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5.GetMD5HashFromFile(file, ""));
+            // A file another reader holds open, sharing reads only, still hashes.
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5.GetMD5HashFromFile(file, ""));
+            }
             string log = Path.Combine(dir, "md5.log");
             Assert.Null(MD5.GetMD5HashFromFile(Path.Combine(dir, "missing.txt"), log));
             Assert.StartsWith("[ERROR]", File.ReadAllText(log));
@@ -142,6 +147,10 @@ namespace CaldaRen.Tests
             Assert.Single(shown);
             Assert.StartsWith("ERROR|value 7 " + marker + "|", shown[0]);
             Assert.Equal(new[] { "value 7 " + marker }, crashed);
+
+            // A plain message is written as it is, braces included.
+            Log.WriteLog(LogLevel.INFO, "{\"W\":600} " + marker);
+            Assert.Contains("{\"W\":600} " + marker, File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "WoodFurnSystem.log"));
         }
 
         [Fact]

@@ -34,6 +34,15 @@ namespace CaldaRen.Tests
             Assert.False(RegistryHelper.DeleteRegistry(Registry.CurrentUser, subKey));
             Assert.True(RegistryHelper.DeleteRegistry(Registry.CurrentUser, subKey + @"\Child"));
             Assert.True(RegistryHelper.DeleteRegistry(Registry.CurrentUser, subKey));
+
+            // A starting key of the caller's stays open through every call.
+            using (RegistryKey start = Registry.CurrentUser.CreateSubKey(subKey))
+            {
+                Assert.True(RegistryHelper.SetRegistry(start, "Child", "A", "1"));
+                Assert.True(RegistryHelper.IsExistName(start, "Child", "A"));
+                Assert.True(RegistryHelper.DeleteRegistry(start, "Child"));
+            }
+            Assert.True(RegistryHelper.DeleteRegistry(Registry.CurrentUser, subKey));
         }
 
         [Fact]
@@ -53,6 +62,11 @@ namespace CaldaRen.Tests
                     client.SendMessage("");
                     client.SendMessage("door");
                     Assert.Equal(new List<string> { "柜体 600", "door" }, accepted.ReceiveMessageList(5));
+                    // A message longer than one 1024-byte read keeps its multi-byte characters.
+                    string longText = new string('柜', 500);
+                    client.SendMessage(longText);
+                    System.Threading.Thread.Sleep(200);
+                    Assert.Equal(new List<string> { longText }, accepted.ReceiveMessageList(5));
                     Assert.Empty(accepted.ReceiveMessageList(0));
                 }
             }

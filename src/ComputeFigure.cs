@@ -134,11 +134,10 @@ namespace CaldaRen
 
         private static bool PointCmp(MVector3 startPoint, MVector3 endPoint, MVector3 centerPoint) //排序比较运算
         {
-            // Any point with x >= 0 sorts after any point with x < 0. These tests use absolute
-            // coordinates, not coordinates relative to centerPoint.
-            if (startPoint.x >= 0 && endPoint.x < 0)
+            // Any point right of the centre (x >= centre x) sorts after any point left of it.
+            if (startPoint.x - centerPoint.x >= 0 && endPoint.x - centerPoint.x < 0)
                 return true;
-            if (startPoint.x == 0 && endPoint.x == 0)
+            if (startPoint.x - centerPoint.x == 0 && endPoint.x - centerPoint.x == 0)
                 return startPoint.y > endPoint.y;
             // The cross product is truncated to an int, so values between -1 and 1 count as
             // collinear. In that case the distance from the centre breaks the tie.
@@ -163,11 +162,9 @@ namespace CaldaRen
                 x1 += points[i].x;
                 y1 += points[i].y;
             }
-            // The sums are truncated to int before dividing, so the centre snaps to whole units.
-            // For example, x sums 7 over 2 points and gives 3, not 3.5. An empty list divides by
-            // zero.
-            centerPoint.x = (int)x1 / points.Count;
-            centerPoint.y = (int)y1 / points.Count;
+            // The centre is the mean of the points. An empty list gives NaN.
+            centerPoint.x = (float)(x1 / points.Count);
+            centerPoint.y = (float)(y1 / points.Count);
 
             //冒泡排序
             for (int i = 0; i < points.Count - 1; i++)
@@ -267,7 +264,7 @@ namespace CaldaRen
                     foreach (var item in DD)
                     {
                         // Each later step skips the point it just came from. It then takes the
-                        // nearest point reached by an exact multiple of 90 degrees. Float angles
+                        // nearest point reached by a left or right turn of 90 degrees. Float angles
                         // must match exactly, so the trace relies on axis-aligned coordinates.
                         if (HH[HH.Count - 2].Equals(item))
                         {
@@ -282,7 +279,7 @@ namespace CaldaRen
                         //2.求转过的弧度，需最小
                         var cwrad = ComputeFigure.GetAngleOfX(HH[HH.Count - 2], Q0);
                         var cha = Math.Abs(ang - cwrad);
-                        if (ang % 90 != 0)//向左转弯，小于0，向右转弯大于0
+                        if (cha % 180 == 0)//须转弯（向左或向右），直行或折返跳过
                         {
                             continue;
                         }
@@ -436,9 +433,8 @@ namespace CaldaRen
             double dx = startPoint2.x - endPoint2.x;
             if (dx == 0)//处理分母为0的情况
             {
-                // When the second line is vertical, this measures from midPos.x to startPoint1.x,
-                // both on the first line. The second line is never used here.
-                return Math.Abs(midPos.x - startPoint1.x);
+                // When the second line is vertical, the gap is the difference of the x values.
+                return Math.Abs(startPoint2.x - midPos.x);
             }
             else
             {

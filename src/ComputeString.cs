@@ -51,7 +51,7 @@ namespace CaldaRen
                 }
                 if (computeType == 1)
                 {
-                    decimal r = Math.Round(decimal.Parse(vv), 2);
+                    decimal r = Math.Round(decimal.Parse(vv), 2, MidpointRounding.AwayFromZero);
                     return r.ToString();
                 }
                 else

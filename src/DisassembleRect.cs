@@ -193,9 +193,9 @@ namespace CaldaRen
         public List<DRectangle> GetRectangle_Variant(List<Point> pointList)
         {
             #region "Pre-Proccess"
-            // PointListSetOrder_2 empties the caller's list, because it removes each point once
-            // the point is placed.
-            pointList = PointListSetOrder_2(pointList);
+            // PointListSetOrder_2 removes each point once it is placed, so it gets a copy and the
+            // caller's list stays as it was.
+            pointList = PointListSetOrder_2(pointList.ToList());
             if (pointList.Count == 8)
                 pointList = Pre_Proccess(pointList);
             else if (pointList.Count == 6)

@@ -54,6 +54,10 @@ namespace CaldaRen
                     sb.Clear();
                     continue;
                 }
+                if (!isFind)  //{}之外的字符跳过
+                {
+                    continue;
+                }
                 if (chars[i] == key2)
                 {
                     num--;
@@ -211,6 +215,18 @@ namespace CaldaRen
         /// 公式运算符
         /// </summary>
         public static string[] FormulaOperation1 = new string[] { "&", "|", "AND", "OR", "and", "or" };
+        /// <summary>
+        /// 公式运算符（拆分用；单词运算符只在不与字母相连时拆分）
+        /// </summary>
+        private const string FormulaOperationPattern = @"[()+\-*/%,<>=&|]|(?<![\p{L}_])(?:iif|AND|OR|and|or)(?![\p{L}_])";
+
+        /// <summary>
+        /// 以值替换公式中的整个变量名（不替换其他名称或运算符中的同样字母）
+        /// </summary>
+        private static string ReplaceVarName(string formula, string name, string value)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(formula, @"(?<![\w.])" + System.Text.RegularExpressions.Regex.Escape(name) + @"(?![\w.])", m => value);
+        }
 
         /// <summary>
         /// 是否为数值变量
@@ -278,7 +294,7 @@ namespace CaldaRen
             if (IsNumber(formula))
             {
                 //数值
-                return Math.Round(decimal.Parse(formula),2).ToString();
+                return Math.Round(decimal.Parse(formula), 2, MidpointRounding.AwayFromZero).ToString();
             }
             string result = "";
             if (formula.StartsWith(ProdHelper.SymbolString))
@@ -293,7 +309,7 @@ namespace CaldaRen
             else
             {
                 //转换成数组，按长度重新排序（解决部分名称重复的变量）
-                var lArr = formula.Split(FormulaOperation, StringSplitOptions.RemoveEmptyEntries);
+                var lArr = System.Text.RegularExpressions.Regex.Split(formula, FormulaOperationPattern);
                 var lvName = lArr.Distinct().OrderByDescending(d => d.Trim().Length);
                 string tRR = string.Empty;
                 foreach (string f in lvName)
@@ -322,7 +338,7 @@ namespace CaldaRen
                                 s = GetFormulaValue(s, varValue, varFormula, null);
                             }
                         }
-                        formula = formula.Replace(tRR, s);
+                        formula = ReplaceVarName(formula, tRR, s);
                     }
                 }
                 result = ComputeString.Compute(formula, computeType);
@@ -537,8 +553,11 @@ namespace CaldaRen
             List<string> kvs =  Formula.SearchKeyValues('{', '}', varFormulas, false);
             foreach (string s in kvs)
             {
-                string[] kv = s.Split(':');
-                nv.Add(kv[0], kv[1]);
+                string[] kv = s.Split(new char[] { ':' }, 2);
+                if (kv.Length == 2)
+                {
+                    nv.Add(kv[0], kv[1]);
+                }
             }
             return nv;
         }
@@ -554,8 +573,11 @@ namespace CaldaRen
             List<string> kvs = Formula.SearchKeyValues('{', '}', varFormulas, false);
             foreach (string s in kvs)
             {
-                string[] kv = s.Split(':');
-                values.TryAdd(kv[0], kv[1]);
+                string[] kv = s.Split(new char[] { ':' }, 2);
+                if (kv.Length == 2)
+                {
+                    values.TryAdd(kv[0], kv[1]);
+                }
             }
             return values;
         }
@@ -583,11 +605,7 @@ namespace CaldaRen
         /// <returns>替换后字符串</returns>
         public static string ReplaceCode(string code, string value, string allstr)
         {
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(code);
-            if (code.Contains("|"))
-            {
-                r = new System.Text.RegularExpressions.Regex(code.Replace("|", @"\|"));
-            }
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(code));
 
             System.Text.RegularExpressions.MatchCollection mc = r.Matches(allstr);
             int add = 0;
@@ -742,7 +760,7 @@ namespace CaldaRen
             if (IsNumber(formula))
             {
                 //数值
-                return Math.Round(decimal.Parse(formula), 2).ToString();
+                return Math.Round(decimal.Parse(formula), 2, MidpointRounding.AwayFromZero).ToString();
             }
             string result = "";
             if (formula.StartsWith(ProdHelper.SymbolString))
@@ -757,7 +775,7 @@ namespace CaldaRen
             else
             {
                 //转换成数组，按长度重新排序（解决部分名称重复的变量）
-                var lArr = formula.Split(FormulaOperation, StringSplitOptions.RemoveEmptyEntries);
+                var lArr = System.Text.RegularExpressions.Regex.Split(formula, FormulaOperationPattern);
                 var lvName = lArr.Distinct().OrderByDescending(d => d.Trim().Length);
                 string tRR = string.Empty;
                 foreach (string f in lvName)
@@ -770,11 +788,11 @@ namespace CaldaRen
                     }
                     else if (varValues.ContainsKey(tRR) && !string.IsNullOrEmpty(varValues[tRR]))
                     {
-                        formula = formula.Replace(tRR, varValues[tRR]);
+                        formula = ReplaceVarName(formula, tRR, varValues[tRR]);
                     }
                     else if (varFormulas.ContainsKey(tRR) && !string.IsNullOrEmpty(varFormulas[tRR]))
                     {
-                        formula = formula.Replace(tRR, GetFormulaValue(varFormulas[tRR], varValues, varFormulas));
+                        formula = ReplaceVarName(formula, tRR, GetFormulaValue(varFormulas[tRR], varValues, varFormulas));
                     }
                     else
                     {

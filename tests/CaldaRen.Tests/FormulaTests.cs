@@ -22,6 +22,9 @@ namespace CaldaRen.Tests
             Assert.True(Formula.GetConditionValue("W>700 or H=1200", Values, Formulas));
             Assert.False(Formula.GetConditionValue("W>700 and H=1200", Values, Formulas));
             Assert.True(Formula.GetConditionValue("", Values, Formulas));
+            // Names are replaced whole: the A of AND stays, and Color is not split at its "or".
+            Assert.True(Formula.GetConditionValue("A>1000 AND W>500", Values, Formulas));
+            Assert.Equal("6", Formula.GetFormulaValue("Color*2", "{Color:3}", ""));
             Assert.Equal("85.7", Formula.GetFormulaValueInt("W/7", Values, Formulas));
             Assert.Equal("300", Formula.GetFormulaValueInt("W/2", Values, Formulas));
             Assert.Equal("abc", Formula.GetFormulaStringValue("abc", Values, Formulas, "d"));
@@ -72,6 +75,8 @@ namespace CaldaRen.Tests
             Assert.Equal(new List<string> { "W:600", "H:1200" }, Formula.GetValue(Values));
             Assert.Equal("A+1", Formula.GetFormulaValues(Formulas)["B"]);
             Assert.Equal("W*2", Formula.GetAsynFormulaValues(Formulas)["A"]);
+            Assert.Equal("W>1?1:2", Formula.GetFormulaValues("{A:W>1?1:2}{B}")["A"]);
+            Assert.Equal("W>1?1:2", Formula.GetAsynFormulaValues("{A:W>1?1:2}{B}")["A"]);
             Assert.Equal(new List<string> { "{A:W*2}", "{B:A+1}" }, Formula.GetFormulaKeyValues(Formulas));
             Assert.Equal("25+25", Formula.GetValueNoColon("O", "{X:1}{O25+25}"));
         }

@@ -101,6 +101,22 @@ namespace CaldaRen.Tests
         }
 
         [Fact]
+        public void Outlines_SortClockwiseAndTraceTheSmallestPolygon()
+        {
+            // A square away from the origin sorts like the same square around it.
+            var centred = new List<MVector3> { V(5, 5), V(-5, -5), V(5, -5), V(-5, 5) };
+            var shifted = centred.Select(p => V(p.x + 15, p.y + 15)).ToList();
+            ComputeFigure.ClockwiseSortPoints(centred);
+            ComputeFigure.ClockwiseSortPoints(shifted);
+            Assert.Equal(centred.Select(p => V(p.x + 15, p.y + 15)), shifted);
+
+            // At (30,100) the U's next corner is the turn down to (30,30), not (70,100) straight on.
+            var u = Enumerable.Reverse(UOutline).Select(p => V((float)p.X, (float)p.Y)).ToList();
+            Assert.Equal(new[] { V(0, 0), V(0, 100), V(30, 100), V(30, 30), V(70, 30), V(70, 100), V(100, 100), V(100, 0) },
+                ComputeFigure.GetSmallestPolygon(u));
+        }
+
+        [Fact]
         public void Polygons_InsideParallelDistanceAndScaling()
         {
             var square = new List<MVector3> { V(0, 0), V(10, 0), V(10, 10), V(0, 10) };
@@ -110,6 +126,7 @@ namespace CaldaRen.Tests
 
             Assert.Equal(5, ComputeFigure.GetParallelLineDistance(V(0, 0), V(10, 0), V(0, 5), V(10, 5)), 6);
             Assert.Equal(-1, ComputeFigure.GetParallelLineDistance(V(0, 0), V(10, 0), V(10, 5), V(0, 5)));
+            Assert.Equal(5, ComputeFigure.GetParallelLineDistance(V(0, 0), V(0, 10), V(5, 0), V(5, 10)), 6);
 
             Assert.Equal(new[] { V(0, -2), V(2, 0), V(0, 2), V(-2, 0) },
                 ComputeFigure.ScaleLine(new List<MVector3> { V(0, -1), V(1, 0), V(0, 1), V(-1, 0) }, 2));

@@ -34,9 +34,9 @@ namespace CaldaRen
 
             PropertyInfo[] propertyInfos = typeof(T).GetProperties();
             DataTable result = new DataTable();
-            // Columns come from T's public properties with their declared names and types, so
-            // extra properties of a runtime subtype are left out.
-            result.Columns.AddRange(propertyInfos.Select(p => new DataColumn(p.Name, p.PropertyType)).ToArray());
+            // Columns come from T's public properties with their declared names and types (a
+            // Nullable<T> as its underlying type), so extra properties of a runtime subtype are left out.
+            result.Columns.AddRange(propertyInfos.Select(p => new DataColumn(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType)).ToArray());
             if (list.Count() > 0)
                 for (int i = 0; i < list.Count(); i++)
                 {
@@ -69,7 +69,7 @@ namespace CaldaRen
                 // item's runtime type.
                 PropertyInfo[] propertyInfos = typeof(T).GetProperties();
 
-                DataColumn[] dataColumns = propertyInfos.Select(p => new DataColumn(p.Name, p.PropertyType)).ToArray();
+                DataColumn[] dataColumns = propertyInfos.Select(p => new DataColumn(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType)).ToArray();
 
                 result.Columns.AddRange(dataColumns);
 
@@ -314,14 +314,18 @@ namespace CaldaRen
 
                 foreach (DataColumn column in row.Table.Columns)
                 {
-                    // Every column needs a writable property of the same name that accepts its
-                    // value. The first failure ends the mapping, and the item is returned with
+                    // A column without a property of the same name is skipped, and DBNull is set
+                    // as null. Any other failure ends the mapping, and the item is returned with
                     // only the earlier columns set.
                     PropertyInfo property = item.GetType().GetProperty(column.ColumnName);
+                    if (property == null)
+                    {
+                        continue;
+                    }
 
                     object value = row[column.ColumnName];
 
-                    property.SetValue(item, value, null);
+                    property.SetValue(item, value == DBNull.Value ? null : value, null);
                 }
 
                 return item;

@@ -12,6 +12,10 @@ namespace CaldaRen
 
             SqlConversionHandler conversionProgressHandler = delegate(bool done, bool success, int percent, string msg)
             {
+                if (done)
+                {
+                    bResult = success;
+                }
                 conversionHandler(done, success, percent);
             };
             {

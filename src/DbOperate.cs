@@ -161,13 +161,13 @@ namespace CaldaRen
                 conn.Open();
                 if (conn.State == ConnectionState.Open)
                 {
-                    // The flag is never reset to false here, so a failed re-initialization leaves
-                    // an earlier success in place.
                     isSqlConneSuccess = true;
                 }
             }
             catch (Exception ex)
             {
+                // A failed re-initialization does not leave an earlier success in place.
+                isSqlConneSuccess = false;
                 //异常记录到日志
                 Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", dbLogPath);
             }
@@ -203,6 +203,7 @@ namespace CaldaRen
             }
             catch (Exception ex)
             {
+                isSqlConneSuccess = false;
                 //异常记录到日志
                 Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", dbLogPath);
             }
@@ -242,6 +243,7 @@ namespace CaldaRen
             }
             catch (Exception ex)
             {
+                isSqliteConneSuccess = false;
                 //异常记录到日志
                 Log.Log2File(DateTime.Now, ex.ToString(), "EXCEPTION", dbLogPath);
             }
@@ -555,6 +557,10 @@ namespace CaldaRen
                         for (int i = 0; i < SQLStringList.Count; i++)
                         {
                             string tempSql = SQLStringList[i].ToString();
+                            if (!conn.Provider.Contains("SQLOLEDB"))
+                            {
+                                tempSql = tempSql.Replace("convert(date,", "cdate(");
+                            }
                             // Statements of one character or less after trimming are skipped, so
                             // an empty or whitespace-only entry never produces a command.
                             if (tempSql.Trim().Length > 1)
@@ -569,8 +575,9 @@ namespace CaldaRen
                                     tSql += tempSql + ";";
                                     // The last statement flushes immediately so nothing is left
                                     // pending; the check after the loop still covers a last entry
-                                    // that was skipped as blank.
-                                    if (i == SQLStringList.Count - 1)
+                                    // that was skipped as blank. Access (Jet) takes one statement
+                                    // per command, so there every statement is sent on its own.
+                                    if (i == SQLStringList.Count - 1 || dbType == DbType.ACCESS)
                                     {
                                         cmd.CommandText = tSql;
                                         val += cmd.ExecuteNonQuery();

@@ -60,8 +60,8 @@ namespace CaldaRen
         /// <returns></returns> 
         public static string Write2XmlString(T t)
         {
-            // On a serialization failure the catch discards the error and returns whatever text
-            // was written before it, possibly an empty or partial string.
+            // On a serialization failure the catch discards the partial text and returns an empty
+            // string.
             StringBuilder strBuilder = new StringBuilder();
             try
             {
@@ -73,6 +73,7 @@ namespace CaldaRen
             catch (Exception e)
             {
                 string ss = e.Message;
+                strBuilder.Clear();
             }
             return strBuilder.ToString();
         }
@@ -93,9 +94,10 @@ namespace CaldaRen
                 textWriter.Close();
             }
             catch
-            { }
-            // The same builder the writer filled is returned, so partial output survives a failure
-            // here too.
+            {
+                strBuilder.Clear();
+            }
+            // A failure returns an empty builder, not partial output.
             return strBuilder;
         } 
         /// <summary>
@@ -157,10 +159,10 @@ namespace CaldaRen
                 MemoryStream memStream = new MemoryStream();
 
                 XmlSerializer serializer = new XmlSerializer(typeof(T));
-                // XmlSerializer writes bytes in its own default encoding, while encode only
-                // controls how they are decoded back; when the two differ the returned text can be
-                // garbled.
-                serializer.Serialize(memStream, t);
+                // The text is written and read back in encode.
+                StreamWriter sWriter = new StreamWriter(memStream, encode);
+                serializer.Serialize(sWriter, t);
+                sWriter.Flush();
 
                 // Rewinding is needed, otherwise ReadToEnd starts at the end of the stream and
                 // returns an empty string.

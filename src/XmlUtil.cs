@@ -105,19 +105,17 @@ namespace CaldaRen
         {
             try
             {
-                // Overwrites an existing file. All errors are swallowed, so a failed write gives
-                // the caller no signal.
+                // Overwrites an existing file. Errors reach the caller.
                 using (StreamWriter writer = new StreamWriter(xmlfilepath))
                 {
-                    // Uses the runtime type of Obj. A null Obj throws here and is swallowed like
-                    // any other error.
+                    // Uses the runtime type of Obj. A null Obj throws here.
                     XmlSerializer serializer = new XmlSerializer(Obj.GetType());
                     serializer.Serialize(writer, Obj);
                 }
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 

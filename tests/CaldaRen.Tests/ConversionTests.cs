@@ -40,6 +40,11 @@ namespace CaldaRen.Tests
             Assert.Equal("b", table.Rows[1]["Name"]);
             Assert.Equal(2, ConvertCollection.ConvertToDataTable(new List<Simple>(), "empty").Columns.Count);
             Assert.Null(ConvertCollection.ConvertToDataTable(new List<Item>()));
+            Assert.Equal(typeof(int), ConvertCollection.ConvertToDataTable(Items()).Columns["Size"].DataType);
+            // A null cell comes back as null and the columns after it are still set.
+            IList<Item> items = ConvertCollection.ConvertToIList<Item>(table);
+            Assert.Null(items[1].Size);
+            Assert.Empty(items[1].Tags);
 
             var simple = new List<Simple> { new Simple { Name = "a", Count = 1 }, new Simple { Name = "b", Count = 2 } };
             IList<Simple> back = ConvertCollection.ConvertToIList<Simple>(ConvertCollection.ConvertToDataTable(simple));
@@ -151,11 +156,13 @@ namespace CaldaRen.Tests
             Assert.Equal(2, XmlOperate<Simple>.Read4XmlString(xml).Count);
             Assert.Equal("n", XmlOperate<Simple>.Read4XmlStringBuilder(XmlOperate<Simple>.Write2XmlStringBuilder(simple)).Name);
             Assert.Contains("<Name>n</Name>", XmlOperate<Simple>.Write2XmlString(simple, Encoding.UTF8));
+            Assert.Contains("<Name>n</Name>", XmlOperate<Simple>.Write2XmlString(simple, Encoding.Unicode));
             Assert.Null(XmlOperate<Simple>.Read4XmlString("<bad"));
 
             string utilPath = Path.Combine(dir, "util.xml");
             XmlUtil.XmlSerializer(simple, utilPath);
             Assert.Equal("n", XmlUtil.XmlDeserialize<Simple>(utilPath).Name);
+            Assert.Throws<DirectoryNotFoundException>(() => XmlUtil.XmlSerializer(simple, Path.Combine(dir, "missing", "util.xml")));
             Assert.Equal(2, ((Simple)XmlUtil.Deserialize(typeof(Simple), XmlUtil.Serializer(typeof(Simple), simple))).Count);
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(XmlUtil.Serializer(typeof(Simple), simple))))
             {

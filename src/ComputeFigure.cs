@@ -13,13 +13,11 @@ namespace CaldaRen
         //保留两位小数
         private static float ToRound(double single)
         {
-            var n = 0;
             // Scales by 100, rounds and divides back, so 3.14159 becomes 314 and then 3.14.
             // Math.Round uses banker's rounding, so an exact 0.125 gives 0.12. The int cast
             // overflows for values above roughly 21 million.
-            n = (int)Math.Round(single * 100);
-            var f = (float)((float)n / 100.0);
-            return f;
+            var n = (int)Math.Round(single * 100);
+            return (float)((float)n / 100.0);
         }
 
         //弧度转角度
@@ -347,7 +345,7 @@ namespace CaldaRen
             float y = 0;
             double len = 0;
 
-            double xp = 0, hyp = 0, rate = 0, scalelen = 0, cdy = 0;
+            double xp = 0, hyp = 0, rate = 0, cdy = 0;
             MVector3 st = MVector3.Zero;
             for (int i = 0; i < points.Count; i++)
             {

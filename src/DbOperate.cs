@@ -376,8 +376,7 @@ namespace CaldaRen
                 }
                 cmd.CommandText = sqlText;
                 cmd.Connection = conn;
-                int val = cmd.ExecuteNonQuery();
-                return val;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -696,8 +695,7 @@ namespace CaldaRen
                 conn.Open();
                 cmd.CommandText = sql;
                 cmd.Connection = conn;
-                int val = cmd.ExecuteNonQuery();
-                return val;
+                return cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {

@@ -122,7 +122,6 @@ namespace CaldaRen
                 rotateAngle = -rotateAngle;
                 var distance = Math.Sqrt(Math.Pow(rectangleAngle.X - point.X, 2) + Math.Pow(rectangleAngle.Y - point.Y, 2));
                 var movingDistance = 2 * Math.Sin(rotateAngle / 2) * distance;
-                var dA = rotateAngle;
                 Point finalPoint;
                 if (rectangleAngle.Y >= point.Y)
                 {
@@ -187,7 +186,7 @@ namespace CaldaRen
                         };
                     }
                 }
-                return new Tuple<Point, double>(finalPoint, dA);
+                return new Tuple<Point, double>(finalPoint, rotateAngle);
             }
         }
         public List<DRectangle> GetRectangle_Variant(List<Point> pointList)
@@ -459,8 +458,7 @@ namespace CaldaRen
         /// </summary>
         private double GetDistance(Point point1, Point point2)
         {
-            var distance = Math.Pow(point1.X - point2.X, 2) + Math.Pow(point1.Y - point2.Y, 2);
-            return distance;
+            return Math.Pow(point1.X - point2.X, 2) + Math.Pow(point1.Y - point2.Y, 2);
         }
         /// <summary>
         /// 方向的枚举像是纵坐标和横坐标的变化意向

@@ -344,8 +344,7 @@ namespace CaldaRen
         public string ReadValueRepID(string RepID)
         {
               
-            string value = ReadValue("ProduceExport", "ChestRpt_" + RepID,"");
-            return value;
+            return ReadValue("ProduceExport", "ChestRpt_" + RepID,"");
         }
 
         /// <summary>
@@ -354,8 +353,7 @@ namespace CaldaRen
         /// </summary>
         public string ReadCADConfigValue()
         {
-            string value = ReadValue("BelvelinExtendPublic", "CADConfig", "");
-            return value;
+            return ReadValue("BelvelinExtendPublic", "CADConfig", "");
         }
 
         /// <summary>
@@ -363,8 +361,7 @@ namespace CaldaRen
         /// </summary>
         public string ReadVuleProductExportPath(string attName)
         {
-            string value = ReadValue("ProduceExport", attName, "");
-            return value;
+            return ReadValue("ProduceExport", attName, "");
         }
         #endregion
 

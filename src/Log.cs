@@ -130,7 +130,6 @@ namespace CaldaRen
                 {
                     //创建日志备份目录
                     string dir = Path.GetDirectoryName(logFileName);
-                    string fileName = Path.GetFileNameWithoutExtension(logFileName);
                     string backDir = Path.Combine(dir, "LogBak");
 
                     DirectoryInfo backdirectoryInfo = new DirectoryInfo(backDir);

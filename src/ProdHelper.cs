@@ -1824,8 +1824,7 @@ namespace CaldaRen
                 // For example, "\"ab\"" gives "ab".
                 if (value.StartsWith("\"") && value.EndsWith("\"") && value.Count(p => p.Equals('"')) == 2)
                 {
-                    string jk= value.Trim(new char[] { '"' });
-                    return jk;
+                    return value.Trim(new char[] { '"' });
                 }
 
                 // A comma list returns null so that the caller splits it and evaluates each item.

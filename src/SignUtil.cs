@@ -50,10 +50,9 @@ namespace CaldaRen
                 byte[] sign = sinnner.GenerateSignature();
                 result = Convert.ToBase64String(sign);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 result = "";
-                String outStr = ex.ToString();
                 return result;
             }
             return result;

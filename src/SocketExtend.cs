@@ -69,8 +69,7 @@ namespace CaldaRen
                 string result = ReceiveMessage(socket);
                 // Empty pieces are dropped, so an empty message sent on its own never reaches the
                 // receiver.
-                List<string> message = result.Split(new string[] { autoNewLine,  }, StringSplitOptions.RemoveEmptyEntries).ToList();
-                return message;
+                return result.Split(new string[] { autoNewLine,  }, StringSplitOptions.RemoveEmptyEntries).ToList();
             }
             catch (Exception)
             {

@@ -45,8 +45,7 @@ namespace CaldaRen
                     var xdoc = XDocument.Load(fs);
                     // Descendants searches the whole tree in document order, so with several
                     // matching elements only the first one is returned; no match gives null.
-                    var ds = xdoc.Descendants(xname).FirstOrDefault();
-                    return ds;
+                    return xdoc.Descendants(xname).FirstOrDefault();
                 }
             }
             return null;
@@ -117,8 +116,7 @@ namespace CaldaRen
             {
                 return null;
             }
-            var ds = doc.Descendants(xname).FirstOrDefault();
-            return ds;
+            return doc.Descendants(xname).FirstOrDefault();
         }
         public static string GetXAttributeValue(XElement element, string aname)
         {
@@ -144,8 +142,7 @@ namespace CaldaRen
             }
             // Element looks only at direct children, not deeper descendants as
             // GetXElementFromXDocument does.
-            var ds = element.Element(xname) ;
-            return ds;
+            return element.Element(xname) ;
         }
     }
 }

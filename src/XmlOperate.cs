@@ -70,9 +70,8 @@ namespace CaldaRen
                 serializer.Serialize(textWriter, t);
                 textWriter.Close();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string ss = e.Message;
                 strBuilder.Clear();
             }
             return strBuilder.ToString();
@@ -172,9 +171,8 @@ namespace CaldaRen
                 sReader.Dispose();
                 memStream.Dispose();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string ss = e.Message;
             }
             return toReturn;
         } 

@@ -579,9 +579,7 @@ namespace CaldaRen
 
             TimeSpan toNow = new TimeSpan(lTime);
 
-            DateTime targetDt = time.Add(toNow);
-
-            return targetDt;
+            return time.Add(toNow);
         }
 
         /// <summary>

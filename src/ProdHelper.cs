@@ -590,9 +590,7 @@ namespace CaldaRen
             }
 
             // The '^' marker is removed again, because substituted values may bring it back in.
-            string expression = formula.Replace(Symbol.ToString(), "");
-
-            return expression;
+            return formula.Replace(Symbol.ToString(), "");
         }
 
         /// <summary>
